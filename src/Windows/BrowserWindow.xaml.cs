@@ -70,7 +70,7 @@ namespace Velnolor.DesktopOrdbog.Windows
             DataContext = VM;
             // InjectScript is a format string, so its literal braces must be doubled; the CSS is
             // an argument and keeps its braces.
-            _styleHacks = string.Format(Resources.InjectScript, CleanCss(Resources.StyleHacks));
+            _styleHacks = string.Format(Properties.Resources.InjectScript, CleanCss(Properties.Resources.StyleHacks));
 
             StartBrowser();
             Loaded += OnLoaded;
@@ -253,7 +253,7 @@ namespace Velnolor.DesktopOrdbog.Windows
         private void ApplyStyleHacks()
         {
             // Change the html to our needs
-            _webBrowser.ExecuteScript(_styleHacks);
+            _webBrowser.ExecuteScriptAsync(_styleHacks);
         }
 
         public void SetBrowserVisible(bool visible)
@@ -273,12 +273,12 @@ namespace Velnolor.DesktopOrdbog.Windows
             VM.ResultVisible = true;
             // State is set before the script runs so the following loads are read as login steps.
             VM.State = ApplicationState.StartLogin;
-            _webBrowser.ExecuteScript("window.gooAppData.login();");
+            _webBrowser.ExecuteScriptAsync("window.gooAppData.login();");
         }
 
         public void Logout()
         {
-            _webBrowser.ExecuteScript("window.gooAppData.logout();");
+            _webBrowser.ExecuteScriptAsync("window.gooAppData.logout();");
             VM.Logout();
             VM.ResultVisible = false;
             VM.State = ApplicationState.None;
@@ -302,7 +302,7 @@ namespace Velnolor.DesktopOrdbog.Windows
         public void SetFocusOnResultList()
         {
             var script = "window.gooHelpers.setFocusOnResultList()";
-            _webBrowser.ExecuteScript(script);
+            _webBrowser.ExecuteScriptAsync(script);
 
         }
 
