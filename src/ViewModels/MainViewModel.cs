@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using Newtonsoft.Json;
 using Velnolor.DesktopOrdbog.Resources;
 using Velnolor.DesktopOrdbog.Windows;
@@ -24,9 +25,22 @@ namespace Velnolor.DesktopOrdbog.ViewModels
         public MainViewModel(MainWindow mainWindow)
         {
             _mainWindow = mainWindow;
+            SearchCommand = new DelegateCommand<object>(parameter => PerformSearch());
+            SelectSearchDirectionCommand = new DelegateCommand<SearchTargetViewModel>(direction =>
+            {
+                SearchDirection = direction;
+                SearchDirectionPopUpOpen = false;
+            });
+            ToggleDevToolsCommand = new DelegateCommand<object>(parameter => BrowserWindow.ToggleDevTools());
         }
 
         public event EventHandler<SearchPerformedEventArgs> SearchPerformed;
+
+        public ICommand SearchCommand { get; }
+
+        public ICommand SelectSearchDirectionCommand { get; }
+
+        public ICommand ToggleDevToolsCommand { get; }
 
         public BrowserWindow BrowserWindow { get; set; }
 

@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.Windows;
+using System.Windows.Input;
 using Velnolor.DesktopOrdbog.AppBar;
 using Velnolor.DesktopOrdbog.Properties;
 
@@ -27,7 +29,23 @@ namespace Velnolor.DesktopOrdbog.ViewModels
             HideInactive = settings.HideInactive;
             HideInactiveResult = settings.HideInactiveResult;
             SnapToEdges = settings.SnapToEdges;
+            // The login runs in the result window, which the modal dialog would block, so the
+            // dialog closes first.
+            LoginCommand = new DelegateCommand<Window>(dialog =>
+            {
+                dialog.Close();
+                _mainViewModel.BrowserWindow.Login();
+            });
+            LogoutCommand = new DelegateCommand<object>(parameter =>
+            {
+                _mainViewModel.BrowserWindow.Logout();
+                OnPropertyChanged(nameof(Username));
+            });
         }
+
+        public ICommand LoginCommand { get; }
+
+        public ICommand LogoutCommand { get; }
 
         public string DpiInfo { get; set; }
 
