@@ -522,9 +522,8 @@ namespace Velnolor.DesktopOrdbog.Windows
                 SearchText.Focus();
                 SearchText.SelectAll();
                 Activate();
-                // Null passes this check and reaches Replace; an empty string only focuses the
-                // box.
-                if (selectedText == "") return;
+                // Null and an empty string only focus the box.
+                if (string.IsNullOrEmpty(selectedText)) return;
                 SearchText.Text = selectedText.Replace(Environment.NewLine, "");
                 _mainViewModel.PerformSearch();
             };
