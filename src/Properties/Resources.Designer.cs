@@ -1,6 +1,5 @@
 using System.CodeDom.Compiler;
 using System.Diagnostics;
-using System.Globalization;
 using System.Resources;
 using System.Runtime.CompilerServices;
 
@@ -14,22 +13,17 @@ namespace Velnolor.DesktopOrdbog.Properties
     [CompilerGenerated]
     internal class Resources
     {
-        private static ResourceManager _resourceManager;
-
-        internal static ResourceManager ResourceManager =>
-            _resourceManager ?? (_resourceManager = new ResourceManager("Velnolor.DesktopOrdbog.Properties.Resources",
-                typeof(Resources).Assembly));
-
-        internal static CultureInfo Culture { get; set; }
+        private static readonly ResourceManager ResourceManager =
+            new ResourceManager("Velnolor.DesktopOrdbog.Properties.Resources", typeof(Resources).Assembly);
 
         /// <summary>
         /// JavaScript format string: {0} is the CSS, which it adds to the page as a style element.
         /// </summary>
-        internal static string InjectScript => ResourceManager.GetString("InjectScript", Culture);
+        internal static string InjectScript => ResourceManager.GetString("InjectScript");
 
         /// <summary>
         /// CSS for the site's pages in the narrow result window, with CRLF line ends.
         /// </summary>
-        internal static string StyleHacks => ResourceManager.GetString("StyleHacks", Culture);
+        internal static string StyleHacks => ResourceManager.GetString("StyleHacks");
     }
 }
