@@ -31,6 +31,18 @@ namespace Velnolor.DesktopOrdbog
         }
 
         /// <summary>
+        /// The working area in WPF units, the units of Left and Top: device pixels divided by the
+        /// window's DPI ratio, rounded to whole units.
+        /// </summary>
+        public static Rectangle GetWorkingAreaInUnits(this Window window)
+        {
+            var area = GetWorkingArea(window);
+            var dpiRatio = DpiUtils.GetDpiRatio(window);
+            return Rectangle.FromLTRB((int) Math.Round(area.Left / dpiRatio), (int) Math.Round(area.Top / dpiRatio),
+                (int) Math.Round(area.Right / dpiRatio), (int) Math.Round(area.Bottom / dpiRatio));
+        }
+
+        /// <summary>
         /// Moves a position onto min, or onto max - size, when it lies within SnapDistance of that
         /// edge; else returns it unchanged.
         /// </summary>

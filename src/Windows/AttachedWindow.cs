@@ -45,11 +45,12 @@ namespace Velnolor.DesktopOrdbog.Windows
 
             // Hvis der er plads under parent, så vis nederst, eller over hvis der mangler plads
             var below = parent.Top + parent.Height + Height <= (double)(workingArea.Bottom / dpiRatio)
-                        || parent.Top - Height < workingArea.Top;
+                        || parent.Top - Height < workingArea.Top / dpiRatio;
             // Below also wins when there is no room above either, so the window may then run past
             // the bottom edge.
             var top = below ? parent.Top + parent.Height : parent.Top - Height;
-            var left = parent.Left + Width > workingArea.Right ? workingArea.Right - Width : parent.Left;
+            var right = workingArea.Right / dpiRatio;
+            var left = parent.Left + Width > right ? right - Width : parent.Left;
 
             if (left < 0)
             {

@@ -187,7 +187,7 @@ namespace Velnolor.DesktopOrdbog.Windows
             if (Settings.Default.Edge == AppBarEdge.None)
             {
                 UnMicronize();
-                var screenRect = WpfExtensions.GetWorkingArea(this);
+                var screenRect = WpfExtensions.GetWorkingAreaInUnits(this);
                 // A window wholly off the new display area moves to its top or left edge; partial
                 // overlap is kept.
                 if ((int) Top < screenRect.Top || (int) Top > screenRect.Bottom)
@@ -247,9 +247,9 @@ namespace Velnolor.DesktopOrdbog.Windows
             if (Settings.Default.Edge == AppBarEdge.None && Settings.Default.HideInactive &&
                 Settings.Default.HideInactiveResult)
             {
-                Rectangle screenRect = WpfExtensions.GetWorkingArea(this);
+                Rectangle screenRect = WpfExtensions.GetWorkingAreaInUnits(this);
                 _preMicronizeDimentions = new Rect(Left, Top, MainPanel.ActualWidth, _windowHeight);
-                // Edges are compared as whole pixels, so a bar must lie exactly on an edge;
+                // Edges are compared as whole units, so a bar must lie exactly on an edge;
                 // snapping on drop puts it there.
                 if ((int) Top == screenRect.Top)
                     AnimateToSize(new Rect(Left, Top, MainPanel.ActualWidth,
@@ -340,9 +340,9 @@ namespace Velnolor.DesktopOrdbog.Windows
         {
             // An interrupted animation jumps to its planned end values so the window never keeps a
             // half-animated size.
-            if (_myStoryboard.HasAnimatedProperties)
+            if (HasAnimatedProperties)
             {
-                _myStoryboard.Stop();
+                _myStoryboard.Stop(this);
                 Left = _animationToSizeEndValues.Left;
                 Top = _animationToSizeEndValues.Top;
                 Width = _animationToSizeEndValues.Width;
@@ -379,7 +379,7 @@ namespace Velnolor.DesktopOrdbog.Windows
                 {
                     // Snap uses the panel width and fixed bar height, not the window size, which
                     // may be larger.
-                    Rectangle screenRect = WpfExtensions.GetWorkingArea(this);
+                    Rectangle screenRect = WpfExtensions.GetWorkingAreaInUnits(this);
                     Left = WpfExtensions.SnapTo(screenRect.Left, screenRect.Right, Left, MainPanel.RenderSize.Width);
                     Top = WpfExtensions.SnapTo(screenRect.Top, screenRect.Bottom, Top, _windowHeight);
                 }
@@ -461,8 +461,8 @@ namespace Velnolor.DesktopOrdbog.Windows
         private void OnResizeThumbDragDelta(object sender, DragDeltaEventArgs e)
         {
             double width = MainPanel.ActualWidth + e.HorizontalChange;
-            // Values that fail the test fall back to MainPanel.MinWidth.
-            width = (MainPanel.ActualWidth + width > MainPanel.MinWidth) ? width : MainPanel.MinWidth;
+            // Widths below MainPanel.MinWidth fall back to it.
+            width = (width > MainPanel.MinWidth) ? width : MainPanel.MinWidth;
             _mainViewModel.Width = width;
         }
 
