@@ -278,27 +278,27 @@ namespace Velnolor.DesktopOrdbog.Windows
             // Properties already within 0.1 of their target get no animation.
             if (Math.Abs(Left - endValues.Left) > 0.1)
             {
-                var wtdLeftAnimation = new DoubleAnimation
+                var leftAnimation = new DoubleAnimation
                 {
                     To = endValues.Left,
                     Duration = animationDuration,
                     AccelerationRatio = 0.4,
                     DecelerationRatio = 0.4
                 };
-                Storyboard.SetTargetProperty(wtdLeftAnimation, new PropertyPath(Window.LeftProperty));
-                _myStoryboard.Children.Add(wtdLeftAnimation);
+                Storyboard.SetTargetProperty(leftAnimation, new PropertyPath(Window.LeftProperty));
+                _myStoryboard.Children.Add(leftAnimation);
             }
             if (Math.Abs(Top - endValues.Top) > 0.1)
             {
-                var wtdTopAnimation = new DoubleAnimation
+                var topAnimation = new DoubleAnimation
                 {
                     To = endValues.Top,
                     Duration = heightDuration,
                     AccelerationRatio = 0.4,
                     DecelerationRatio = 0.4
                 };
-                Storyboard.SetTargetProperty(wtdTopAnimation, new PropertyPath(Window.TopProperty));
-                _myStoryboard.Children.Add(wtdTopAnimation);
+                Storyboard.SetTargetProperty(topAnimation, new PropertyPath(Window.TopProperty));
+                _myStoryboard.Children.Add(topAnimation);
             }
             // The window may still be screen-wide; reducing it to the panel first makes a width
             // animation start from the visible size.
@@ -308,27 +308,27 @@ namespace Velnolor.DesktopOrdbog.Windows
             }
             if (Math.Abs(Width - endValues.Width) > 0.1)
             {
-                var wtdWidthAnimation = new DoubleAnimation
+                var widthAnimation = new DoubleAnimation
                 {
                     To = endValues.Width,
                     Duration = animationDuration,
                     AccelerationRatio = 0.4,
                     DecelerationRatio = 0.4
                 };
-                Storyboard.SetTargetProperty(wtdWidthAnimation, new PropertyPath(FrameworkElement.WidthProperty));
-                _myStoryboard.Children.Add(wtdWidthAnimation);
+                Storyboard.SetTargetProperty(widthAnimation, new PropertyPath(FrameworkElement.WidthProperty));
+                _myStoryboard.Children.Add(widthAnimation);
             }
             if (Math.Abs(Height - endValues.Height) > 0.1)
             {
-                var wtdHeightAnimation = new DoubleAnimation
+                var heightAnimation = new DoubleAnimation
                 {
                     To = endValues.Height,
                     Duration = heightDuration,
                     AccelerationRatio = 0.4,
                     DecelerationRatio = 0.4
                 };
-                Storyboard.SetTargetProperty(wtdHeightAnimation, new PropertyPath(FrameworkElement.HeightProperty));
-                _myStoryboard.Children.Add(wtdHeightAnimation);
+                Storyboard.SetTargetProperty(heightAnimation, new PropertyPath(FrameworkElement.HeightProperty));
+                _myStoryboard.Children.Add(heightAnimation);
             }
             _animationToSizeEndValues = endValues;
             // Begin with true keeps the storyboard controllable, which Stop in StopAnimation
@@ -364,9 +364,9 @@ namespace Velnolor.DesktopOrdbog.Windows
 
         public void ClearFixWidth(double newWidth)
         {
-            var mW = MainPanel.RenderSize.Width;
+            var panelWidth = MainPanel.RenderSize.Width;
             // Width never drops below the panel's rendered width.
-            Width = newWidth > mW ? newWidth : mW;
+            Width = newWidth > panelWidth ? newWidth : panelWidth;
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
