@@ -20,8 +20,7 @@ namespace Velnolor.DesktopOrdbog.ViewModels
             catch (Exception)
             {
                 // A value Danish parsing rejects throws here to the caller.
-                var date = DateTime.Parse(reader.Value.ToString(), CultureInfo.CreateSpecificCulture("DA"));
-                return date;
+                return DateTime.Parse(reader.Value.ToString(), CultureInfo.CreateSpecificCulture("DA"));
             }
         }
     }

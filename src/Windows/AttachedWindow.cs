@@ -44,7 +44,7 @@ namespace Velnolor.DesktopOrdbog.Windows
             var dpiRatio = DpiUtils.GetDpiRatio(parent);
 
             // Hvis der er plads under parent, så vis nederst, eller over hvis der mangler plads
-            var below = parent.Top + parent.Height + Height <= (double)(workingArea.Bottom / dpiRatio)
+            var below = parent.Top + parent.Height + Height <= workingArea.Bottom / dpiRatio
                         || parent.Top - Height < workingArea.Top / dpiRatio;
             // Below also wins when there is no room above either, so the window may then run past
             // the bottom edge.

@@ -76,15 +76,15 @@ namespace Velnolor.DesktopOrdbog.Windows
             Loaded += OnLoaded;
         }
 
-        private static string CleanCss(string script)
+        private static string CleanCss(string css)
         {
             // Singleline lets a comment span lines; the lazy match stops at the first closing
             // mark.
-            var RE = new Regex(@"\/\*.*?\*\/", RegexOptions.Singleline);
-            script = RE.Replace(script, "");
+            var commentRegex = new Regex(@"\/\*.*?\*\/", RegexOptions.Singleline);
+            css = commentRegex.Replace(css, "");
             // Only CRLF is joined; the single pass turns four spaces into two, not one.
-            script = script.Replace("\r\n", " ").Replace("  ", " ");
-            return script;
+            css = css.Replace("\r\n", " ").Replace("  ", " ");
+            return css;
         }
 
         private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
@@ -301,8 +301,7 @@ namespace Velnolor.DesktopOrdbog.Windows
         }
         public void SetFocusOnResultList()
         {
-            var script = "window.gooHelpers.setFocusOnResultList()";
-            _webBrowser.ExecuteScriptAsync(script);
+            _webBrowser.ExecuteScriptAsync("window.gooHelpers.setFocusOnResultList()");
 
         }
 
